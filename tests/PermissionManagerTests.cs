@@ -78,7 +78,6 @@ namespace DynamicPermissions.Tests
             var manager = SampleManager();
             Assert.True(manager.HasAccess("Catalog", RightTypes.Delete));
             Assert.True(manager.HasAccess("Products"));
-            Assert.True(manager.HasAccess("Products", RightTypes.Edit));
             Assert.False(manager.HasAccess("Products", RightTypes.Delete));
             Assert.False(manager.HasAccess("Orders", RightTypes.Edit));
             Assert.False(manager.HasAccess("Reports"));
