@@ -18,17 +18,20 @@ namespace DynamicPermissions.DynamicPermissions
         {
             var principal = HttpContext.Current.User;
             var name = string.IsNullOrEmpty(principal.Identity.Name) ? PermissionManager.Anonymous : principal.Identity.Name;
-            if (!PermissionsManagers.ContainsKey(name))
-            {                
-                var permission = InjectionHelper.Resolve<IPermissionRightsByUserGetter>().GetAllPermissions(principal);
-                if(permission == null)
-                {
-                    throw new ArgumentException(string.Format("Для пользователя {0} не назначена ни одна из ролей указанных в конфигурации",name));
-                }                                        
-                var permissionManager = new PermissionManager(permission, GetModulesStructure(HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["moduleConfiguragionPath"])));  
-                PermissionsManagers.Add(name, permissionManager);
+            lock (PermissionsManagers)
+            {
+                if (!PermissionsManagers.ContainsKey(name))
+                {                
+                    var permission = InjectionHelper.Resolve<IPermissionRightsByUserGetter>().GetAllPermissions(principal);
+                    if(permission == null)
+                    {
+                        throw new ArgumentException(string.Format("Для пользователя {0} не назначена ни одна из ролей указанных в конфигурации",name));
+                    }                                        
+                    var permissionManager = new PermissionManager(permission, GetModulesStructure(HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["moduleConfiguragionPath"])));  
+                    PermissionsManagers.Add(name, permissionManager);
+                }
+                return PermissionsManagers[name];
             }
-            return PermissionsManagers[name];
         }
 
         public static IEnumerable<ModuleItem> GetModulesStructure(string path)
