@@ -12,11 +12,11 @@ namespace DynamicPermissions.DynamicPermissions
     {
         public static string Anonymous = "Anonymous";
         private readonly Dictionary<string, HashSet<string>> _resultPermissions = new Dictionary<string, HashSet<string>>();
-        private readonly ModulesPermissionMngr _modulesModulesPermissionMngr;
+        private readonly ModulesPermissionMngr _modulesPermissionMngr;
 
         public PermissionManager(Permissions permission, IEnumerable<ModuleItem> modules)
         {
-            _modulesModulesPermissionMngr = new ModulesPermissionMngr(permission);
+            _modulesPermissionMngr = new ModulesPermissionMngr(permission);
             SetMainController(modules );
             SetResultPermissionsOnModules(modules, new AccessRights());
         }
@@ -44,7 +44,7 @@ namespace DynamicPermissions.DynamicPermissions
 
         private void SetAccessToModule(ModuleItem module, AccessRights accessRights)
         {
-            accessRights = _modulesModulesPermissionMngr.AccumulateRights(module.Name, accessRights);
+            accessRights = _modulesPermissionMngr.AccumulateRights(module.Name, accessRights);
             if (module.Childs == null)
             {
                 try
@@ -148,7 +148,7 @@ namespace DynamicPermissions.DynamicPermissions
             {
                 return true;
             }
-            return _modulesModulesPermissionMngr.Rights(moduleName).HasRights(right);
+            return _modulesPermissionMngr.Rights(moduleName).HasRights(right);
         }
     }
 
