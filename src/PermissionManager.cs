@@ -170,8 +170,7 @@ namespace DynamicPermissions.DynamicPermissions
             }
             foreach (var dbModulePerm in permissions)
             {
-                var allow = dbModulePerm.maskRights;
-                var accessRights = createRights(allow);
+                var accessRights = createRights(dbModulePerm.maskRights);
                 try
                 {
                     _permissions.Add(dbModulePerm.Module, accessRights);
