@@ -45,10 +45,10 @@ namespace DynamicPermissions.DynamicPermissions
             return string.Format("Allow = {{{0}}}, Deny = {{{1}}}", GetRightNames(Allow), GetRightNames(Deny));
         }
 
-        private static string GetRightNames(int allow)
+        private static string GetRightNames(int mask)
         {
             var names = from right in System.Enum.GetValues(typeof (RightTypes)).Cast<RightTypes>()
-                        where (allow & (int) right) != 0
+                        where (mask & (int) right) != 0
                         select right.ToString();
             return string.Join(", ", names);
         }
