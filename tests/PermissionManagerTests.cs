@@ -107,14 +107,14 @@ namespace DynamicPermissions.Tests
         public void ConfigurationErrorsAreReported()
         {
             var error = Assert.Throws<DynamicPermissionException>(
-                () => Manager(ModulesJson, new[] {new ConcretePermission {Module = "Products", maskRights = 1}},
-                              new[] {new ConcretePermission {Module = "Products", maskRights = 8}}));
+                () => Manager(ModulesJson, new[] {new ConcretePermission {Module = "Products", maskRights = (int) RightTypes.Read}},
+                              new[] {new ConcretePermission {Module = "Products", maskRights = (int) RightTypes.Delete}}));
             Assert.Contains("Allow = {Read}, Deny = {}", error.Message);
             Assert.Contains("Allow = {}, Deny = {Delete}", error.Message);
 
             Assert.Throws<ParseException>(() => Manager("", null));
 
-            Assert.Throws<Exception>(() => Manager(@"[{""Name"": ""Orphan""}]", new[] {new ConcretePermission {Module = "Orphan", maskRights = 1}}));
+            Assert.Throws<Exception>(() => Manager(@"[{""Name"": ""Orphan""}]", new[] {new ConcretePermission {Module = "Orphan", maskRights = (int) RightTypes.Read}}));
         }
 
         [Fact]
